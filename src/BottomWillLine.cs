@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class BottomWillLine : MonoBehaviour {
+	void Start () {
+
+	}
+}
