@@ -194,7 +194,7 @@ public class Block : MonoBehaviour {
 		case 8:
 			r = 255;
 			g = 65;
-			g = 65;
+			b = 65;
 			break;
 		default:
 			break;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Only logs what touches it. It uses the 3D callbacks, so it gets no events from 2D colliders.
+/// Only logs what touches it.
 /// </summary>
 public class BottomLine :  MonoBehaviour {
 	void Start () {
@@ -13,12 +13,12 @@ public class BottomLine :  MonoBehaviour {
 	}
 
 
-	void OnTriggerEnter (Collider other) {
+	void OnTriggerEnter2D (Collider2D other) {
 		Debug.Log (other.gameObject.name);
 
 	}
 
-	void OnCollisionEnter (Collision other) {
+	void OnCollisionEnter2D (Collision2D other) {
 		Debug.Log ("bottomLine:" +other.gameObject.name);
 
 	}
