@@ -8,8 +8,8 @@ public static class Host {
 	public static void Main(string[] args){
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		string scene = args.Length > 0 ? args [0] : "game";
-		load (scene);
 		Console.WriteLine ("scene " + scene + "; commands: frames N, click X Y, touch X Y, press NAME, show, quit");
+		load (scene);
 		string line;
 		while ((line = Console.ReadLine ()) != null && line.Trim () != "quit") {
 			command (line);

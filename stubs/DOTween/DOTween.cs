@@ -55,8 +55,11 @@ namespace DG.Tweening {
 
 		internal void apply (float t) {
 			float eased = ease == Ease.OutCubic ? 1 - (1 - t) * (1 - t) * (1 - t) : t;
-			Vector3 jitter = new Vector3 ((float)random.NextDouble () * 2 - 1, (float)random.NextDouble () * 2 - 1) * (shake * (fadeOut ? 1 - t : 1));
-			setter?.Invoke (shake > 0 ? (t >= 1 ? start : start + jitter) : start + (end - start) * eased);
+			Vector3 value = start + (end - start) * eased;
+			if (shake > 0 && t < 1) {
+				value = value + new Vector3 ((float)random.NextDouble () * 2 - 1, (float)random.NextDouble () * 2 - 1) * (shake * (fadeOut ? 1 - t : 1));
+			}
+			setter?.Invoke (value);
 		}
 
 		internal override float step (float dt) {

@@ -78,8 +78,11 @@ namespace UnityEngine {
 			foreach (Rigidbody2D body in components.OfType<Rigidbody2D> ().Where (b => b.simulated)) {
 				body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 				var circle = body.GetComponent<CircleCollider2D> ();
+				if (circle == null) {
+					continue;
+				}
 				foreach (Collider2D other in components.OfType<Collider2D> ()) {
-					if (circle == null || !body.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy || other.GetComponent<Rigidbody2D> () != null) {
+					if (!body.simulated || !body.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy || other.GetComponent<Rigidbody2D> () != null) {
 						continue;
 					}
 					float depth = overlap (circle, other, out Vector2 normal);

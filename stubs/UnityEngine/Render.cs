@@ -77,7 +77,7 @@ namespace UnityEngine {
 		public static void Label (Rect position, string text) => drawn.Add ("label \"" + text + "\"");
 
 		public static bool Button (Rect position, string text) {
-			drawn.Add ("button \"" + text + "\" at " + position.x + "," + position.y);
+			drawn.Add ("button \"" + text + "\": click " + (position.x + position.width / 2) + " " + (Screen.height - position.y - position.height / 2));
 			return Input.GetMouseButtonUp (0) && position.Contains (new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y));
 		}
 	}
