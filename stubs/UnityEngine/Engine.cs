@@ -1,5 +1,5 @@
 // Plain stand-in of the Unity engine (not Unity itself): the frame loop that the host calls, and plain 2D physics
-// without gravity. Bodies touch only colliders that have no Rigidbody2D.
+// without gravity. A body with simulated off and its colliders are out of the simulation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -82,7 +82,7 @@ namespace UnityEngine {
 					continue;
 				}
 				foreach (Collider2D other in components.OfType<Collider2D> ()) {
-					if (!body.simulated || !body.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy || other.GetComponent<Rigidbody2D> () != null) {
+					if (!body.simulated || !body.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy || other.gameObject == body.gameObject || other.GetComponent<Rigidbody2D> ()?.simulated == false) {
 						continue;
 					}
 					float depth = overlap (circle, other, out Vector2 normal);
