@@ -34,8 +34,8 @@ public class JobTests {
 
 	[Fact]
 	public void aShotWalksTheBallToTheLaunchPointAndFliesTowardTheClick() {
-		Play.load ();
-		Play.run ("press startBtn", "click 300 300");
+		Play.newGame ();
+		Play.run ("click 300 300");
 		Ball ball = Play.all<Ball> ().Single ();
 		Rigidbody2D body = ball.GetComponent<Rigidbody2D> ();
 		Play.until (() => body.simulated);
@@ -52,8 +52,7 @@ public class JobTests {
 
 	[Fact]
 	public void aHitLowersTheNumberRaisesTheScoreAndAtZeroTheBlockGoesWithItsEffect() {
-		Play.load ();
-		Play.run ("press startBtn");
+		Play.newGame ();
 		Block[] targets = topRow ().Where (b => b.btype < blockType.beBig).Take (2).ToArray ();
 		targets [0].initText (3, targets [0].Id);
 		targets [1].initText (1, targets [1].Id);
@@ -72,8 +71,7 @@ public class JobTests {
 
 	[Fact]
 	public void aNewBallBlockAddsABallToTheVolleyAndABeBigBlockMakesItHitForTwo() {
-		Play.load ("game", 12);
-		Play.run ("press startBtn");
+		Play.newGame (12);
 		Block newBall = topRow ().Single (b => b.btype == blockType.newBall);
 		Block beBig = topRow ().Single (b => b.btype == blockType.beBig);
 		Block belowBig = Play.all<Block> ().Single (b => b.transform.position == beBig.transform.position + new Vector3 (0, -1.1f));
@@ -94,8 +92,7 @@ public class JobTests {
 
 	[Fact]
 	public void theEndOfAVolleyRaisesTheBlocksAndAddsARowOfFiveInAnEvenRound() {
-		Play.load ();
-		Play.run ("press startBtn");
+		Play.newGame ();
 		var before = Play.all<Block> ().ToDictionary (b => b, b => b.transform.localPosition.y);
 		Play.run ("click 300 300", "frames 1");
 		Play.until (() => GameMgr.inst ().GetGameState () == gameState.canShoot);
@@ -110,8 +107,8 @@ public class JobTests {
 
 	[Fact]
 	public void aBlockPastTheLineEndsTheGameAfterTheShakeAndRestartGivesANewGameWithOneTimer() {
-		Play.load ();
-		Play.run ("press startBtn", "frames 100");
+		Play.newGame ();
+		Play.run ("frames 100");
 		PlayerPrefs.SetInt ("isSave", 1);
 		balls.updateScoreTxt (7);
 		topRow () [0].transform.localPosition = new Vector3 (-2.5f, 5);
@@ -136,8 +133,8 @@ public class JobTests {
 
 	[Fact]
 	public void theSpeedButtonShowsAfterFiveSecondsOfAVolleyDoublesTheSpeedAndHidesAtItsEnd() {
-		Play.load ();
-		Play.run ("press startBtn", "click 1080 1380", "frames 1");
+		Play.newGame ();
+		Play.run ("click 1080 1380", "frames 1");
 		Play.until (() => GameMgr.inst ().GetGameState () == gameState.ballRuning);
 		Play.run ("frames 245");
 		Assert.False (Play.shown ("speedBtn"));
@@ -153,8 +150,8 @@ public class JobTests {
 
 	[Fact]
 	public void aGameSavedAtQuitContinuesInANewRun() {
-		Play.load ();
-		Play.run ("press startBtn", "click 300 300", "frames 1");
+		Play.newGame ();
+		Play.run ("click 300 300", "frames 1");
 		Play.until (() => GameMgr.inst ().GetGameState () == gameState.canShoot);
 		string[] ballsBefore = Play.all<Ball> ().Select (b => "" + b.ID).OrderBy (id => id).ToArray ();
 		Func<string[]> blocksNow = () => Play.all<Block> ().Select (b => b.btype + " " + (b.btype < blockType.beBig ? Play.number (b) : "") + " " + b.transform.localPosition.x + " " + b.transform.localPosition.y).OrderBy (s => s).ToArray ();
@@ -173,15 +170,14 @@ public class JobTests {
 
 	[Fact]
 	public void theTimerShowsMinutesAndSeconds() {
-		Play.load ();
-		Play.run ("press startBtn", "frames 3750");
+		Play.newGame ();
+		Play.run ("frames 3750");
 		Assert.Equal ("01:15", Play.text ("timeTxt"));
 	}
 
 	[Fact]
 	public void theBottomLineLogsABallThatHitsTheFloor() {
-		Play.load ();
-		Play.run ("press startBtn");
+		Play.newGame ();
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter ();
 		Console.SetOut (log);

@@ -20,6 +20,12 @@ static class Play {
 		Host.load (scene);
 	}
 
+	public static Block[] newGame(int seed = 1){
+		load ("game", seed);
+		run ("press startBtn");
+		return all<Block> ();
+	}
+
 	public static void run(params string[] commands){
 		Array.ForEach (commands, Host.command);
 	}

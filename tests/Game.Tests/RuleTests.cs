@@ -6,15 +6,9 @@ using Xunit;
 /// The rules that the jobs rest on.
 /// </summary>
 public class RuleTests {
-	private static Block[] newGame() {
-		Play.load ();
-		Play.run ("press startBtn");
-		return Play.all<Block> ();
-	}
-
 	[Fact]
 	public void colourBandsChangeAtTheirEdgesAndAbove102TheBlockIsRed() {
-		Block block = newGame ().First (b => b.btype < blockType.beBig);
+		Block block = Play.newGame ().First (b => b.btype < blockType.beBig);
 		int[] numbers = { 1, 2, 7, 8, 26, 27, 45, 46, 64, 65, 83, 84, 102, 103 };
 		Assert.Equal (new [] { 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8 }, numbers.Select (block.getColorType));
 
@@ -36,7 +30,7 @@ public class RuleTests {
 
 	[Fact]
 	public void aBallReportedTwiceEndsTheVolleyOnlyWithTheLastBall() {
-		newGame ();
+		Play.newGame ();
 		BallsControl balls = GameMgr.inst ().ballsControl;
 		balls.createBall (new Vector3 (-2.8f, 0));
 		balls.createBall (new Vector3 (2.8f, 0));
@@ -52,7 +46,7 @@ public class RuleTests {
 
 	[Fact]
 	public void deleteWaringBlockRemovesTheBlocksPastTheLine() {
-		Block[] blocks = newGame ();
+		Block[] blocks = Play.newGame ();
 		blocks [0].transform.localPosition = new Vector3 (-2.5f, 5);
 		GameMgr.inst ().blockControl.moveBlock ();
 		Play.run ("frames 20");
