@@ -152,7 +152,10 @@ namespace UnityEngine {
 		public void StopAllCoroutines () => coroutines.Clear ();
 	}
 
-	/// <summary>A routine waits a frame (null or 0), some scaled seconds, or the end of another coroutine.</summary>
+	/// <summary>
+	/// A routine waits a frame (null or 0), some scaled seconds, or the end of another coroutine. A wait
+	/// ends 1e-4 s early at most, since 0.02f is a little under 0.02 and 50 frames would fall short of 1 s.
+	/// </summary>
 	public class Coroutine {
 		internal IEnumerator routine;
 		internal bool done;

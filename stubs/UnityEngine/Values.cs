@@ -80,7 +80,7 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		/// <summary>The scaled clock, kept in double so that waits of whole seconds end on time.</summary>
+		/// <summary>The scaled clock, the sum of each frame's float deltaTime.</summary>
 		internal static double now;
 
 		public static float timeScale = 1;
