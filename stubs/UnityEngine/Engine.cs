@@ -75,6 +75,8 @@ namespace UnityEngine {
 
 		static void physics () {
 			List<Component> components = scene ();
+			// A body taken out of the simulation loses its contacts, so it enters a trigger anew.
+			triggered.RemoveWhere (pair => pair.Item1.GetComponent<Rigidbody2D> ()?.simulated == false);
 			foreach (Rigidbody2D body in components.OfType<Rigidbody2D> ().Where (b => b.simulated)) {
 				body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 				var circle = body.GetComponent<CircleCollider2D> ();
