@@ -126,7 +126,8 @@ public class BallsControl : MonoBehaviour {
 
 	/// <summary>
 	/// Fires one ball at a time. Each pass takes the ready ball nearest readyPointOne, walks it to
-	/// the launch point, launches it, then waits toReadyDelay before the next one.
+	/// the launch point, launches it, then waits toReadyDelay before the next one; after the last
+	/// one it sets readyBall to null at once, so no ball can come back before the volley may end.
 	/// </summary>
 	IEnumerator Move () {
 
@@ -158,7 +159,9 @@ public class BallsControl : MonoBehaviour {
 			readyBall.startRun (shootDir);
 			addRunBall (readyBall);
 			Debug.Log ("to run ID:" + readyBall.ID);
-			yield return new WaitForSeconds (toReadyDelay);
+			if (readyBalls.Count > 0) {
+				yield return new WaitForSeconds (toReadyDelay);
+			}
 		}
 	}
 
@@ -212,15 +215,15 @@ public class BallsControl : MonoBehaviour {
 
 	/// <summary>
 	/// The Remove check means a ball reported twice is only counted once. When the last running
-	/// ball returns, the waiting balls become ready, time scale goes back to 1 and the blocks
-	/// advance.
+	/// ball returns after Move has launched every ball, the waiting balls become ready, time scale
+	/// goes back to 1 and the blocks advance.
 	/// </summary>
 	public void removeRunBall(Ball ball){
 		if (runBalls.Remove (ball)) {
 
 			willReadyBalls.Add (ball);
 
-			if (runBalls.Count == 0) {
+			if (runBalls.Count == 0 && readyBall == null) {
 
 				foreach (Ball item in willReadyBalls) {
 					item.isTriggerTopPool = false;

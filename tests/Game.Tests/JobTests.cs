@@ -103,6 +103,14 @@ public class JobTests {
 		Assert.InRange (newRow.Length, 1, 5);
 		Assert.All (newRow, b => Assert.InRange (b.transform.localPosition.x - Math.Round (b.transform.localPosition.x), -0.1, 0.1));
 		Assert.All (newRow, b => Assert.InRange (b.transform.localPosition.y, -5.1, -4.9));
+
+		// Two balls shot straight up each come back at once: the blocks rise once, after the last.
+		balls.createBall (new Vector3 (2.8f, 6.8f));
+		Play.run ("frames 50");
+		before = Play.all<Block> ().ToDictionary (b => b, b => b.transform.localPosition.y);
+		Play.run ("click 540 1900", "frames 300");
+		Assert.Equal (gameState.canShoot, GameMgr.inst ().GetGameState ());
+		Assert.All (before.Keys, b => Assert.Equal (before [b] + 1.1f, b.transform.localPosition.y, 3));
 	}
 
 	[Fact]
