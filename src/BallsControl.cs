@@ -61,7 +61,7 @@ public class BallsControl : MonoBehaviour {
 
 		for (int i = 0; i < 1; i++)
 		{
-			GameObject ball = (GameObject)Instantiate (oriBall);
+			GameObject ball = Instantiate (oriBall);
 			ball.transform.parent = transform;
 
 			ball.transform.localPosition = new Vector2 (Random.Range (2.5f, 3.7f), Random.Range (3.6f, 7f));
@@ -92,7 +92,7 @@ public class BallsControl : MonoBehaviour {
 		// load and save must go in the same order.
 		for (int i = 0; i < totalBalls; i++)
 		{
-			GameObject itemTmp = (GameObject)Instantiate (oriBall);
+			GameObject itemTmp = Instantiate (oriBall);
 			Ball ball = itemTmp.GetComponent<Ball> ();
 			// 注意这一行，如果忘记 不会显示在这个父物体下
 			ball.transform.parent = transform;
@@ -202,7 +202,7 @@ public class BallsControl : MonoBehaviour {
 	/// </summary>
 	public void createBall(Vector3 pos){
 		totalBalls++;
-		GameObject itemTmp = (GameObject)Instantiate (oriBall);
+		GameObject itemTmp = Instantiate (oriBall);
 		itemTmp.transform.position = pos;
 		Ball ball = itemTmp.GetComponent<Ball> ();
 		ball.resetAndRun ();

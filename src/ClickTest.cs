@@ -59,7 +59,7 @@ public class ClickTest: MonoBehaviour {
 		// UGUI 射线拾取 处理，判断EventSystem是否为空，判断是否选中UGUI上的对像
 		//判断是否有鼠标，触控的值是传鼠标手指的位置，或触到手指位置处，是否有UGUI物体
 		PointerEventData eventDataCurrentPosition = new PointerEventData(EventSystem.current);
-		eventDataCurrentPosition.position = new Vector2(screenPosition.x, screenPosition.y);
+		eventDataCurrentPosition.position = screenPosition;
 		List<RaycastResult> results = new List<RaycastResult>();
 		EventSystem.current.RaycastAll(eventDataCurrentPosition, results);
 

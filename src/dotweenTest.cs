@@ -43,10 +43,10 @@ public class dotweenTest : MonoBehaviour
 
             Debug.Log(">>>>>>>>>>>>>>>>>>>stop");
 
-            GameObject oneObj = GameObject.Instantiate(addTxt) as GameObject;
+            GameObject oneObj = GameObject.Instantiate(addTxt);
             oneObj.transform.position = new Vector3(0, 1.5f);
 
-            GameObject bigObj = GameObject.Instantiate(bigTxt) as GameObject;
+            GameObject bigObj = GameObject.Instantiate(bigTxt);
             bigObj.transform.position = new Vector3(0, 1);
 
             // The big popup rises to y=2 over 0.5s, holds 0.5s, then is removed, about 1s in
