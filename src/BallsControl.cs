@@ -38,7 +38,7 @@ public class BallsControl : MonoBehaviour {
 	private int curScore= 0;
 
 	private string timeStr = string.Empty;
-	private int h;
+	private int m;
 	private int s;
 
 	private Vector2 shootDir;
@@ -259,17 +259,17 @@ public class BallsControl : MonoBehaviour {
 	/// </summary>
 	IEnumerator updateTime(){
 		while (true) {
-			h = curTime / 60;
+			m = curTime / 60;
 			s = curTime % 60;
 
-			if (h < 10 && s < 10) {
-				timeTxt.text = "0" + h + ":0" + s;
-			} else if (h < 10) {
-				timeTxt.text = "0" + h + ":" + s;
+			if (m < 10 && s < 10) {
+				timeTxt.text = "0" + m + ":0" + s;
+			} else if (m < 10) {
+				timeTxt.text = "0" + m + ":" + s;
 			} else if (s < 10) {
-				timeTxt.text = h + ":0" + s;
+				timeTxt.text = m + ":0" + s;
 			} else {
-				timeTxt.text = h + ":" + s;
+				timeTxt.text = m + ":" + s;
 			}
 			curTime++;
 
