@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job, each played through the host's scene and commands.
+/// One test for each thing the player does, each played through the host's scene and commands.
 /// </summary>
-public class JobTests {
+public class GameplayTests {
 	private static BallsControl balls => GameMgr.inst ().ballsControl;
 
 	private static Block[] topRow() {
